@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty behaviour.
+/// </summary>
+public class GameCenterInit : MonoBehaviour {
+	void Awake () {
+	}
+}
