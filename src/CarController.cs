@@ -11,6 +11,7 @@ public class CarController : MonoBehaviour
     void Start()
     {
         NMA = GetComponent<NavMeshAgent>();
+        StartCoroutine(CheckFinalDestination(1));
     }
 
     public void FuckOffClient()

@@ -18,7 +18,9 @@ public class FinishOrder : MonoBehaviour
 	/// </summary>
 	public void CheckOrder()
 	{
-		// The base value is 50 for a burger and 15 for a hot dog, reset on every call.
+		// The base value is 50 for a burger and 15 for a hot dog; it and the mistake count are reset
+		// on every call.
+		proeb = 0;
 		if (isBurger)
             Points = 50;
         else
