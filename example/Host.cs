@@ -66,7 +66,7 @@ public class Host
                 Frames((int)Math.Round(double.Parse(Word(words, 1), CultureInfo.InvariantCulture) / 0.02));
                 break;
             case "look":
-                Look(Word(words, 1));
+                Look(Rest(words, 1));
                 break;
             case "take":
                 Player().TakeIt();
@@ -81,7 +81,7 @@ public class Host
                 Frames(1);
                 break;
             case "call":
-                Call(Find(Word(words, 1)), Word(words, 2), words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
+                Call(Find(Word(words, 1)), Word(words, 2), words.Length > 3 ? Rest(words, 3) : null);
                 Frames(1);
                 break;
             case "key":
@@ -97,7 +97,7 @@ public class Host
                 var sb = new StringBuilder();
                 if (words.Length > 1)
                 {
-                    ShowTree(sb, Find(words[1]).transform, string.Empty);
+                    ShowTree(sb, Find(Rest(words, 1)).transform, string.Empty);
                 }
                 else
                 {
@@ -145,6 +145,13 @@ public class Host
             throw new ArgumentException(words[0] + ": missing argument");
         }
         return words[i];
+    }
+
+    // The words from i on: a name or an argument may hold spaces.
+    static string Rest(string[] words, int i)
+    {
+        Word(words, i);
+        return string.Join(" ", words.Skip(i));
     }
 
     static void Frames(int count)

@@ -96,7 +96,7 @@ public static class Scenes
         player.clips = new[] { new AudioClip("kitchen_theme", 90f) };
         Add<AudioSource>(cam);
 
-        // The screen.
+        // The game manager and the screen it writes to.
         GM gm = Add<GM>(Make("GM"));
         gm.moneyTxt = Label("Money", null, "0");
         gm.angryClientsTxt = Label("AngryClients", null, "0 / 5");
@@ -123,7 +123,11 @@ public static class Scenes
         Label("TextReason", Make("Background", gm.LosePnl.transform).transform, string.Empty);
 
         // The order pictures: one prefab per entry, named after it.
-        string[] burger = { "pozzy", "milk", "jam", "chocolate_top", "glaze_top", "jam_top", "cunjut", "candy", "nuts", "donutS_raw", "donutM_raw", "donutL_raw" };
+        string[] burger =
+        {
+            "pozzy", "milk", "jam", "chocolate_top", "glaze_top", "jam_top", "cunjut", "candy", "nuts",
+            "donutS_raw", "donutM_raw", "donutL_raw"
+        };
         Set(gm, "StartBurgerIngras", Array.ConvertAll(burger, n => Enum.Parse<GM.ObjectType>(n)));
         Set(gm, "StartBurgerImages", Array.ConvertAll(burger, Picture));
         Set(gm, "StartHotdogImages", Array.ConvertAll(new[] { "onion_circle", "sausage", "sauce1", "sauce2", "sauce3", "long_Loaf" }, Picture));
@@ -153,7 +157,13 @@ public static class Scenes
         Add<DoorsOpener>(doors);
         Add<Animator>(doors);
         Add<Collider>(doors).isTrigger = true;
-        gm.carWp = new[] { Make("CarWP0", null, 60f, 0f, 6f).transform, Make("CarWP1", null, 48f, 0f, 6f).transform, Make("CarWP2", null, 40f, 0f, 6f).transform };
+        // Cars drive 21 units from CarWP0 to the window at CarWP1 (6 s), then leave to CarWP2.
+        gm.carWp = new[]
+        {
+            Make("CarWP0", null, 69f, 0f, 6f).transform,
+            Make("CarWP1", null, 48f, 0f, 6f).transform,
+            Make("CarWP2", null, 40f, 0f, 6f).transform
+        };
         Car(gm.carWp[0], Prefab(Car(gm.carWp[0], null)));
 
         GameObject trash = Station("Trash", 45f);
@@ -161,7 +171,12 @@ public static class Scenes
         Add<Glower>(trash, ("glowObject", Off(Visual("TrashGlow", trash.transform, 0f, 0.3f))));
 
         // The items: prefabs that buyers, knives, forms, machines and the fryer make.
-        GameObject[] donuts = { Donut("donutS_raw", GM.ObjectType.donutS_raw), Donut("donutM_raw", GM.ObjectType.donutM_raw), Donut("donutL_raw", GM.ObjectType.donutL_raw) };
+        GameObject[] donuts =
+        {
+            Donut("donutS_raw", GM.ObjectType.donutS_raw),
+            Donut("donutM_raw", GM.ObjectType.donutM_raw),
+            Donut("donutL_raw", GM.ObjectType.donutL_raw)
+        };
         IngraCtrl doughQuad = Prefab(Item("dough_quad", GM.ObjectType.dough_quad, false));
         doughQuad.SpawnObj = donuts;
         IngraCtrl dough = Prefab(Item("dough", GM.ObjectType.dough, true));
@@ -194,7 +209,12 @@ public static class Scenes
         {
             IngraCtrl jar = Jar(sprinkles[i], 24f + i, sprinkleTypes[i], 3);
             // One visual per fill level; the full one shows.
-            Set(jar, "grits", new[] { Off(Visual("Grits1", jar.transform, 0f, 0.3f)), Off(Visual("Grits2", jar.transform, 0f, 0.3f)), Visual("Grits3", jar.transform, 0f, 0.3f) });
+            Set(jar, "grits", new[]
+            {
+                Off(Visual("Grits1", jar.transform, 0f, 0.3f)),
+                Off(Visual("Grits2", jar.transform, 0f, 0.3f)),
+                Visual("Grits3", jar.transform, 0f, 0.3f)
+            });
         }
 
         BuyerAt("BuyDough", 0f, 0, dough.gameObject);
@@ -277,13 +297,19 @@ public static class Scenes
         hd.sausage = Places(hotdog.transform, "SausagePlace", -1.75f, 2);
         hd.onion = Places(hotdog.transform, "OnionPlace", -0.75f, 3);
         hd.ketchup = Places(hotdog.transform, "SaucePlace", 0.75f, 3);
-        hd.sauceVisuals = new[] { Off(Visual("Sauce1Line", hotdog.transform, 0f, 0.7f)), Off(Visual("Sauce2Line", hotdog.transform, 0f, 0.7f)), Off(Visual("Sauce3Line", hotdog.transform, 0f, 0.7f)) };
+        hd.sauceVisuals = new[]
+        {
+            Off(Visual("Sauce1Line", hotdog.transform, 0f, 0.7f)),
+            Off(Visual("Sauce2Line", hotdog.transform, 0f, 0.7f)),
+            Off(Visual("Sauce3Line", hotdog.transform, 0f, 0.7f))
+        };
         gm.hotdogOrderPref = hotdog;
 
         MarkPrefabs();
     }
 
-    // A client: the scene's one and the prefab FuckOffClient makes the next from.
+    // A client: the scene's one and the prefab FuckOffClient makes the next from. The prefab's
+    // player is itself, so, as in Unity, each clone makes the next from itself.
     static GameObject Client(Transform[] wp, Texture[] skins, GameObject prefab)
     {
         GameObject go = Make("Client");
