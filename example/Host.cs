@@ -63,7 +63,7 @@ public class Host
         switch (words[0])
         {
             case "wait":
-                Frames((int)Math.Round(double.Parse(Word(words, 1), CultureInfo.InvariantCulture) / 0.02));
+                Frames((int)Math.Round(double.Parse(Word(words, 1), CultureInfo.InvariantCulture) / FrameTime));
                 break;
             case "look":
                 Look(Rest(words, 1));
@@ -114,7 +114,7 @@ public class Host
     }
 
     // Runs the action with the console captured; what it printed is returned.
-    static string Capture(Action action)
+    public static string Capture(Action action)
     {
         TextWriter console = Console.Out;
         var output = new StringWriter();

@@ -51,11 +51,8 @@ namespace UnityEngine
 
     public class AndroidJavaProxy
     {
-        public readonly string javaInterface;
-
         public AndroidJavaProxy(string javaInterface)
         {
-            this.javaInterface = javaInterface;
         }
 
         // Java calls the proxy's C# method of that name.

@@ -85,14 +85,14 @@ namespace UnityEngine
         // Unity's order: z first, then x, then y.
         public static Quaternion Euler(float x, float y, float z)
         {
-            return Axis(0, y) * Axis(1, x) * Axis(2, z);
+            return AngleAxis(y, 0f, 1f, 0f) * AngleAxis(x, 1f, 0f, 0f) * AngleAxis(z, 0f, 0f, 1f);
         }
 
-        private static Quaternion Axis(int axis, float degrees)
+        private static Quaternion AngleAxis(float degrees, float ax, float ay, float az)
         {
             double half = degrees * Math.PI / 360.0;
-            float s = (float)Math.Sin(half), c = (float)Math.Cos(half);
-            return axis == 0 ? new Quaternion(0f, s, 0f, c) : axis == 1 ? new Quaternion(s, 0f, 0f, c) : new Quaternion(0f, 0f, s, c);
+            float s = (float)Math.Sin(half);
+            return new Quaternion(ax * s, ay * s, az * s, (float)Math.Cos(half));
         }
 
         public Vector3 eulerAngles

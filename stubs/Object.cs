@@ -326,7 +326,6 @@ namespace UnityEngine
         public string tag
         {
             get { return gameObject.tag; }
-            set { gameObject.tag = value; }
         }
 
         public bool CompareTag(string tag)

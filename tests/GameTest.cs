@@ -41,22 +41,6 @@ public abstract class GameTest : IDisposable
         return output;
     }
 
-    protected static string CaptureOf(Action action)
-    {
-        TextWriter console = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
-    }
-
     // Into the game; the first client orders on its way in.
     protected string Play()
     {

@@ -156,7 +156,7 @@ public class KitchenTests : GameTest
         AudioManager audio = AudioManager.Instance;
         Transform emitter = Find("Stove").transform;
         var clip = new AudioClip("sizzle", 1f);
-        string played = Do("wait 0.1") + CaptureOf(() =>
+        string played = Do("wait 0.1") + Host.Capture(() =>
         {
             for (int i = 0; i < 4; i++)
             {
