@@ -19,7 +19,10 @@ public class MenuTests : GameTest
     [Fact]
     public void PlayLoadsGameWithMusicAndMoney()
     {
-        string output = Do("call LoadingManager LoadSceneAsync Game", "wait 1");
+        // The play button's click, then the frame at whose end the scene loads.
+        LoadingManager.Instance.LoadSceneAsync("Game");
+        Assert.True(Find("LoadingPanel").activeSelf);
+        string output = Do("wait 1");
         Assert.Contains("[sound] game_theme", output);
         Assert.NotNull(GM.Inst);
         Assert.Equal("0", TextOf("Money"));
