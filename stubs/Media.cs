@@ -52,7 +52,6 @@ namespace UnityEngine
 
     public enum AudioRolloffMode
     {
-        Logarithmic,
         Linear
     }
 
