@@ -66,7 +66,15 @@ public class Host
                 Frames((int)Math.Round(double.Parse(Word(words, 1), CultureInfo.InvariantCulture) / FrameTime));
                 break;
             case "look":
-                Look(Rest(words, 1));
+                int nth;
+                if (words.Length > 2 && int.TryParse(words[words.Length - 1], out nth))
+                {
+                    Look(string.Join(" ", words.Skip(1).Take(words.Length - 2)), nth);
+                }
+                else
+                {
+                    Look(Rest(words, 1), 1);
+                }
                 break;
             case "take":
                 Player().TakeIt();
@@ -210,8 +218,9 @@ public class Host
         return false;
     }
 
-    // Puts the camera 1 unit in front of the collider's centre, facing +z.
-    static void Look(string name)
+    // Puts the camera just outside the Nth such collider, in front of its centre, facing +z: the ray
+    // enters it first, and does not hit a collider it starts inside.
+    static void Look(string name, int nth)
     {
         Transform cam = MainCamera();
         foreach (GameObject go in EngineHost.SceneObjects)
@@ -219,9 +228,9 @@ public class Host
             if ((go.name == name || go.name == name + "(Clone)") && go.activeInHierarchy && !IsUnder(go.transform, cam))
             {
                 Collider col = go.GetComponent<Collider>();
-                if (col != null && col.enabled)
+                if (col != null && col.enabled && --nth == 0)
                 {
-                    cam.position = go.transform.position + go.transform.rotation * col.center + new Vector3(0f, 0f, -1f);
+                    cam.position = go.transform.position + go.transform.rotation * col.center + new Vector3(0f, 0f, -col.radius - 0.01f);
                     cam.rotation = Quaternion.identity;
                     Frames(1);
                     return;

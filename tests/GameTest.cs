@@ -78,13 +78,6 @@ public abstract class GameTest : IDisposable
         return Do("look " + buyer, "take", "look " + item, "take");
     }
 
-    // `look` takes the first object of a name; what went into a burger, a bun or a cooker keeps its
-    // collider, so the test renames it out of the way of the next one.
-    protected static void Placed(string name)
-    {
-        Item(name).name = name + " placed";
-    }
-
     protected static bool Shown(string name)
     {
         return Find(name).activeSelf;

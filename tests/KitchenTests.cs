@@ -54,12 +54,12 @@ public class KitchenTests : GameTest
         Do("look Fryer", "take", "look BuyTomato", "take", "look tomato", "cut", "wait 10.5");
         Assert.True(Item("salad(Clone)").isCooked);
         Do("look loaf", "take", "look Burger", "take");
-        Placed("loaf(Clone)");
         Do("look cutlet", "take", "look Burger", "take", "look salad", "take", "look Burger", "take");
         Do("look tomato_slice", "take", "look Burger", "take");
-        Buy("BuyLoaf", "loaf");
+        // The first loaf lies in the burger; the new one is the second.
+        Buy("BuyLoaf", "loaf 2");
         Assert.False(Find("Burger").GetComponent<Gamburger>().isFinished);
-        Do("look Stove", "take", "wait 10.5", "look loaf", "take", "look Burger", "take");
+        Do("look Stove", "take", "wait 10.5", "look loaf 2", "take", "look Burger", "take");
         Assert.True(Find("Burger").GetComponent<Gamburger>().isFinished);
         Assert.Equal(5, Find("ingraSP").transform.childCount);
         Do("look ready_potato", "take", "look FinishPotato", "take");
@@ -83,16 +83,15 @@ public class KitchenTests : GameTest
         var order = GM.Inst.HotDogOrder.ToList();
         Buy("BuyLongLoaf", "long_Loaf");
         Do("look HotDog", "take");
-        foreach (GM.ObjectType item in order.Where(i => i == GM.ObjectType.sausage))
+        // What lies in the bun is older than the next one of its name.
+        for (int n = 1; n <= order.Count(i => i == GM.ObjectType.sausage); n++)
         {
-            Buy("BuySausage", "sausage");
-            Do("look Grill", "take", "wait 10.5", "look sausage", "take", "look HotDog", "take");
-            Placed("sausage(Clone)");
+            Buy("BuySausage", "sausage " + n);
+            Do("look Grill", "take", "wait 10.5", "look sausage " + n, "take", "look HotDog", "take");
         }
-        foreach (GM.ObjectType item in order.Where(i => i == GM.ObjectType.onion_circle))
+        for (int n = 1; n <= order.Count(i => i == GM.ObjectType.onion_circle); n++)
         {
-            Do("look BuyOnion", "take", "look onion", "cut", "wait 1", "look onion_ring", "take", "look HotDog", "take");
-            Placed("onion_ring(Clone)");
+            Do("look BuyOnion", "take", "look onion", "cut", "wait 1", "look onion_ring " + n, "take", "look HotDog", "take");
         }
         foreach (GM.ObjectType item in order.Where(i => i <= GM.ObjectType.sauce3))
         {
@@ -123,6 +122,10 @@ public class KitchenTests : GameTest
         Assert.Equal("Sauce1", Held.name);
         Do("look SauceTray", "take");
         Assert.Equal("SP", Find("Sauce1").transform.parent.name);
+        // Back on the tray it lies over Sauce2, yet `look` reaches it.
+        Do("look Sauce1", "take");
+        Assert.Equal("Sauce1", Held.name);
+        Do("look SauceTray", "take");
         Buy("BuyGlass", "glass");
         Do("look Shelf", "take");
         Assert.NotNull(Held);

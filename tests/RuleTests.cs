@@ -46,32 +46,26 @@ public class RuleTests : GameTest
         Do("call GM FreeCoins 100");
         Buy("BuyCutlet", "cutlet");
         Do("look Stove", "take");
-        Placed("cutlet(Clone)");
-        Buy("BuyCutlet", "cutlet");
+        Buy("BuyCutlet", "cutlet 2");
         Do("look Stove", "take");
         Assert.Equal("cutlet(Clone)", Held.name);
         Assert.False(Shown("HandGui"));
         Do("look Trash", "trash");
-        for (int i = 0; i < 3; i++)
+        for (int n = 1; n <= 3; n++)
         {
-            Buy("BuySausage", "sausage");
+            Buy("BuySausage", "sausage " + n);
             Do("look Grill", "take");
-            Placed("sausage(Clone)");
         }
-        Assert.Equal("sausage(Clone) placed", Held.name);
+        Assert.Equal("sausage(Clone)", Held.name);
         Do("look Trash", "trash", "wait 10.5");
         Buy("BuyLongLoaf", "long_Loaf");
         Do("look HotDog", "take");
-        for (int i = 0; i < 2; i++)
-        {
-            Do("look sausage(Clone) placed", "take", "look HotDog", "take");
-            Placed("sausage(Clone) placed");
-        }
-        Buy("BuySausage", "sausage");
-        Do("look Grill", "take", "wait 10.5", "look sausage", "take", "look HotDog", "take");
+        Do("look sausage 1", "take", "look HotDog", "take", "look sausage 2", "take", "look HotDog", "take");
+        Buy("BuySausage", "sausage 3");
+        Do("look Grill", "take", "wait 10.5", "look sausage 3", "take", "look HotDog", "take");
         Assert.Equal("sausage(Clone)", Held.name);
         Do("wait 10");
-        Assert.True(Item("cutlet(Clone) placed").isBurnt);
-        Assert.Equal("cutlet_burnt", Item("cutlet(Clone) placed").GetComponent<MeshFilter>().mesh.name);
+        Assert.True(Item("cutlet(Clone)").isBurnt);
+        Assert.Equal("cutlet_burnt", Item("cutlet(Clone)").GetComponent<MeshFilter>().mesh.name);
     }
 }
