@@ -66,8 +66,7 @@ public class Host
                 Frames((int)Math.Round(double.Parse(Word(words, 1), CultureInfo.InvariantCulture) / FrameTime));
                 break;
             case "look":
-                int nth;
-                if (words.Length > 2 && int.TryParse(words[words.Length - 1], out nth))
+                if (words.Length > 2 && int.TryParse(words[words.Length - 1], out int nth))
                 {
                     Look(string.Join(" ", words.Skip(1).Take(words.Length - 2)), nth);
                 }
