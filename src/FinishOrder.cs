@@ -145,6 +145,7 @@ public class FinishOrder : MonoBehaviour
             else
             {
                 Points -= adder;
+                proeb++;
                 Debug.Log("Начинка ОШИБОЧНАЯ");
             }
             Debug.Log("Points: " + Points);
@@ -156,6 +157,7 @@ public class FinishOrder : MonoBehaviour
             else
             {
                 Points -= adder;
+                proeb++;
                 Debug.Log("Поливка ОШИБОЧНАЯ");
             }
 
@@ -168,6 +170,7 @@ public class FinishOrder : MonoBehaviour
             else
             {
                 Points -= adder;
+                proeb++;
                 Debug.Log("Посыпка ОШИБОЧНАЯ");
             }
         }

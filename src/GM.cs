@@ -270,7 +270,8 @@ public class GM : MonoBehaviour
         // Adds image 5 to the display without adding any ingredient to HotDogOrder.
         ImageInstaler(containerHotDog, StartHotdogImages, 5);
 
-        for (int i = 0; i < Random.Range(0, 4); i++)
+        var onionN = Random.Range(0, 4);
+        for (int i = 0; i < onionN; i++)
         {
             HotDogOrder.Add(ObjectType.onion_circle);
             ImageInstaler(containerHotDog, StartHotdogImages, 0);
@@ -297,7 +298,8 @@ public class GM : MonoBehaviour
         }
         else
         {
-            for (int i = 0; i < Random.Range(0, 4); i++)
+            var sauceN = Random.Range(0, 4);
+            for (int i = 0; i < sauceN; i++)
             {
                 sausN = Random.Range(2,5);
                 HotDogOrder.Add(StartHotDogIngras[sausN]);

@@ -154,7 +154,7 @@ public class IngraCtrl : MonoBehaviour
                     {
                         // Renderers whose material is named "texture glow" keep it, so the
                         // highlight survives burning.
-                        if (m.material.name != "texture glow")
+                        if (m.sharedMaterial.name != "texture glow")
                             m.sharedMaterial = donutConditions[0];
                     }
                 }

@@ -72,8 +72,8 @@ public class PlayerController : MonoBehaviour
 	/// </summary>
 	private void RayCaster()
 	{
-		// Interaction reach is 1.5 units from the camera; when nothing is hit, the prompts stay in
-		// whatever state the last hit left them.
+		// Interaction reach is 1.5 units from the camera; when nothing is hit, the prompts are
+		// cleared.
 		if (Physics.Raycast(rayPos.position, rayPos.forward, out Hit, 1.5f))
 		{
 			// All prompts are cleared first, then each block that matches turns its prompt back
@@ -199,9 +199,7 @@ public class PlayerController : MonoBehaviour
 
 			if (Hit.transform.GetComponent<Fryer>())
 			{
-				// objectInHand is not null-checked here, so this line depends on the hand not
-				// holding a tray or sprinkle when a Fryer is looked at.
-				if (isFullHand && objectInHand.IngraType == GM.ObjectType.potato)
+				if (isFullHand && objectInHand != null && objectInHand.IngraType == GM.ObjectType.potato)
 				{
 					GM.Inst.handGui.SetActive(true);
 					if (isTaking)
@@ -320,7 +318,7 @@ public class PlayerController : MonoBehaviour
 			{
 				// Only free trays take this path; work, tools and order trays have their own
 				// blocks below.
-				if (isFullHand && !(Hit.transform.GetComponent<Tray>().CompareTag("WorkTray")) && !(Hit.transform.GetComponent<Tray>().CompareTag("ToolsTray")) && !(Hit.transform.GetComponent<Tray>().CompareTag("OrderTray")))
+				if (isFullHand && objectInHand != null && !(Hit.transform.GetComponent<Tray>().CompareTag("WorkTray")) && !(Hit.transform.GetComponent<Tray>().CompareTag("ToolsTray")) && !(Hit.transform.GetComponent<Tray>().CompareTag("OrderTray")))
 				{
 					// An item passes only when its glass-ness matches the tray's glass flag; for
 					// example a glass needs a tray with glass true and any other item needs glass
@@ -456,10 +454,8 @@ public class PlayerController : MonoBehaviour
 
 			if (Hit.transform.GetComponent<HotDog>())
 			{
-				if (isFullHand)
+				if (isFullHand && objectInHand != null)
 				{
-					// objectInHand is not null-checked here, so a held tray or sprinkle reaches
-					// this line with a null objectInHand.
 					if (objectInHand.IngraType == GM.ObjectType.long_Loaf)
 					{
 						if (!Hit.transform.GetComponent<HotDog>().long_loaf.activeSelf)
@@ -740,16 +736,15 @@ public class PlayerController : MonoBehaviour
 
 			if (Hit.transform.GetComponent<FinishPotato>())
 			{
-				// objectInHand is not null-checked here; the prompt is limited to fewer than 2
-				// children, but the press adds the potato regardless.
-				if (isFullHand && objectInHand.IngraType == GM.ObjectType.ready_potato)
+				// It takes fewer than 2 potatoes, for the prompt and the press alike.
+				if (isFullHand && objectInHand != null && objectInHand.IngraType == GM.ObjectType.ready_potato)
 				{
 					if (Hit.transform.childCount < 2)
 					{
 						GM.Inst.handGui.SetActive(true);
 					}
 
-					if (isTaking)
+					if (isTaking && Hit.transform.childCount < 2)
 					{
 						isTaking = false;
 						isFullHand = false;
@@ -763,7 +758,7 @@ public class PlayerController : MonoBehaviour
 			{
 				if (ingra.IngraType == GM.ObjectType.dough_quad)
 				{
-					if (isFullHand)
+					if (isFullHand && objectInHand != null)
 					{
 						if (objectInHand.IngraType == GM.ObjectType.formS || objectInHand.IngraType == GM.ObjectType.formM || objectInHand.IngraType == GM.ObjectType.formL)
 						{
@@ -1215,6 +1210,12 @@ public class PlayerController : MonoBehaviour
 					objectInHand = null;
 				}
 			}
+		}
+		else
+		{
+			GM.Inst.handGui.SetActive(false);
+			GM.Inst.knifeGui.SetActive(false);
+			GM.Inst.trashGui.SetActive(false);
 		}
 	}
 

@@ -142,6 +142,8 @@ public class KitchenTests : GameTest
         DonutOnTray(GM.ObjectType.donutS_raw);
         Do("look WorkTray", "take");
         Assert.Equal("Hand", Find("WorkTrayGroup").transform.parent.name);
+        // A carried tray leaves objectInHand null: looking at these must not throw.
+        Do("look Fryer", "look SauceTray", "look FinishPotato", "look HotDog");
         Do("look Trash", "trash", "wait 0.1");
         Assert.Equal("WorkTable", Find("WorkTrayGroup").transform.parent.name);
         Assert.Equal(0, Find("WorkTray").transform.Find("SP").childCount);
