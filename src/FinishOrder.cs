@@ -96,13 +96,13 @@ public class FinishOrder : MonoBehaviour
         Points = 50;
         foreach (IngraCtrl item in finalYummyOrder)
         {
-            // Both checks depend on the enum order: the cups must lie between cup_small and
-            // cup_large, and the donuts between donut_choco and donut_small.
-            if (item.IngraType >= GM.ObjectType.cup_small && item.IngraType <= GM.ObjectType.cup_large)
+            // Both checks depend on the enum order: the cups must lie between drink1 and drink8,
+            // and the donuts between donutS_raw and donutL_raw.
+            if (item.IngraType >= GM.ObjectType.drink1 && item.IngraType <= GM.ObjectType.drink8)
             {
                 drinkItem = item;
             }
-            else if (item.IngraType >= GM.ObjectType.donut_choco && item.IngraType <= GM.ObjectType.donut_small)
+            else if (item.IngraType >= GM.ObjectType.donutS_raw && item.IngraType <= GM.ObjectType.donutL_raw)
             {
                 toppingItem = item;
             }
@@ -135,9 +135,9 @@ public class FinishOrder : MonoBehaviour
             }
 
             Debug.Log("Points: " + Points);
-            // curFilling starts at 1, so a value of 1 maps to filling_blur. The enum values after
+            // curFilling starts at 1, so a value of 1 maps to pozzy. The enum values after
             // it must follow the same order. The same holds for topping and grits below.
-            if (GM.Inst.BurgerOrder.Contains((GM.ObjectType)(toppingItem.curFilling - 1 + (int)GM.ObjectType.filling_blur)))
+            if (GM.Inst.BurgerOrder.Contains(GM.ObjectType.pozzy + toppingItem.curFilling - 1))
             {
                 Points += adder;
                 Debug.Log("Начинка верная");
@@ -149,7 +149,7 @@ public class FinishOrder : MonoBehaviour
                 Debug.Log("Начинка ОШИБОЧНАЯ");
             }
             Debug.Log("Points: " + Points);
-            if (GM.Inst.BurgerOrder.Contains((GM.ObjectType)(toppingItem.curTopping - 1 + (int)GM.ObjectType.filling_topping)))
+            if (GM.Inst.BurgerOrder.Contains(GM.ObjectType.chocolate_top + toppingItem.curTopping - 1))
             {
                 Points += adder;
                 Debug.Log("Поливка верная");
@@ -162,7 +162,7 @@ public class FinishOrder : MonoBehaviour
             }
 
             Debug.Log("Points: " + Points);
-            if (GM.Inst.BurgerOrder.Contains((GM.ObjectType)(toppingItem.curGrits - 1 + (int)GM.ObjectType.grits)))
+            if (GM.Inst.BurgerOrder.Contains(GM.ObjectType.cunjut + toppingItem.curGrits - 1))
             {
                 Points += adder;
                 Debug.Log("Посыпка верная");

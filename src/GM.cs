@@ -49,12 +49,7 @@ public class GM : MonoBehaviour
         nuts,
         donutS_raw, donutM_raw, donutL_raw,
         formS, formM, formL,
-        injector_empty, injector_milk, injector_jam, injector_pozzy,
-        // Aliases that FinishOrder.CheckDonutOrder reads: the drink and donut ranges, and the first
-        // filling, topping and sprinkles.
-        cup_small = drink1, cup_large = drink8,
-        donut_choco = donutS_raw, donut_small = donutL_raw,
-        filling_blur = pozzy, filling_topping = chocolate_top, grits = cunjut
+        injector_empty, injector_milk, injector_jam, injector_pozzy
     }
     public List<ObjectType> BurgerOrder = new List<ObjectType>();
     public List<ObjectType> BurgerFinalOrder = new List<ObjectType>();

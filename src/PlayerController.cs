@@ -1173,9 +1173,9 @@ public class PlayerController : MonoBehaviour
 			{
 				if (isFullHand && objectInHand != null)
 				{
-					// Drinks are picked out by the numeric range 13 to 20 of GM.ObjectType, so
+					// Drinks are picked out by the range drink1 to drink8 of GM.ObjectType, so
 					// reordering that enum changes which items count.
-					if( (int)objectInHand.IngraType >= 13 && (int)objectInHand.IngraType <= 20 )
+					if( objectInHand.IngraType >= GM.ObjectType.drink1 && objectInHand.IngraType <= GM.ObjectType.drink8 )
 					{
 						GM.Inst.handGui.SetActive(true);
 						if (isTaking)
@@ -1195,7 +1195,7 @@ public class PlayerController : MonoBehaviour
 			}
 
 			if(Hit.transform.CompareTag("OrderTray") && isFullHand && objectInHand != null)
-			if( (int)objectInHand.IngraType >= 36 && (int)objectInHand.IngraType <= 38 && objectInHand.isCooked)
+			if( objectInHand.IngraType >= GM.ObjectType.donutS_raw && objectInHand.IngraType <= GM.ObjectType.donutL_raw && objectInHand.isCooked)
 			{
 				GM.Inst.handGui.SetActive(true);
 				if(isTaking)
