@@ -19,11 +19,11 @@ public class BotController : MonoBehaviour
     void Start()
     {
         NMA = GetComponent<NavMeshAgent>();
-        StartWeapomActivator();
+        SetRandomSkin();
         StartCoroutine(CheckFinalDestination(0));
     }
 
-    void StartWeapomActivator()
+    void SetRandomSkin()
     {
         BaseMashMaterial.GetComponent<Renderer>().material.mainTexture = skinsTextures[Random.Range(0, skinsTextures.Length)];
     }

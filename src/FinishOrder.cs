@@ -88,13 +88,13 @@ public class FinishOrder : MonoBehaviour
     /// </summary>
     public void CheckDonutOrder()
     {
-        IngraCtrl[] finalYummyOrder = GameObject.FindGameObjectWithTag("OrderTray").GetComponentsInChildren<IngraCtrl>();
+        IngraCtrl[] servedItems = GameObject.FindGameObjectWithTag("OrderTray").GetComponentsInChildren<IngraCtrl>();
         int proeb = 0;
         Debug.Log("Points: " + Points);
 
-        IngraCtrl drinkItem = null, toppingItem = null;
+        IngraCtrl drinkItem = null, donutItem = null;
         Points = 50;
-        foreach (IngraCtrl item in finalYummyOrder)
+        foreach (IngraCtrl item in servedItems)
         {
             // Both checks depend on the enum order: the cups must lie between drink1 and drink8,
             // and the donuts between donutS_raw and donutL_raw.
@@ -104,7 +104,7 @@ public class FinishOrder : MonoBehaviour
             }
             else if (item.IngraType >= GM.ObjectType.donutS_raw && item.IngraType <= GM.ObjectType.donutL_raw)
             {
-                toppingItem = item;
+                donutItem = item;
             }
         }
         if (drinkItem && GM.Inst.BurgerOrder.Contains(drinkItem.IngraType))
@@ -120,9 +120,9 @@ public class FinishOrder : MonoBehaviour
         }
 
         Debug.Log("Points: " + Points);
-        if (toppingItem)
+        if (donutItem)
         {
-            if (GM.Inst.BurgerOrder.Contains(toppingItem.IngraType))
+            if (GM.Inst.BurgerOrder.Contains(donutItem.IngraType))
             {
                 Points += adder;
                 Debug.Log("Размер пончика верный");
@@ -137,7 +137,7 @@ public class FinishOrder : MonoBehaviour
             Debug.Log("Points: " + Points);
             // curFilling starts at 1, so a value of 1 maps to pozzy. The enum values after
             // it must follow the same order. The same holds for topping and grits below.
-            if (GM.Inst.BurgerOrder.Contains(GM.ObjectType.pozzy + toppingItem.curFilling - 1))
+            if (GM.Inst.BurgerOrder.Contains(GM.ObjectType.pozzy + donutItem.curFilling - 1))
             {
                 Points += adder;
                 Debug.Log("Начинка верная");
@@ -149,7 +149,7 @@ public class FinishOrder : MonoBehaviour
                 Debug.Log("Начинка ОШИБОЧНАЯ");
             }
             Debug.Log("Points: " + Points);
-            if (GM.Inst.BurgerOrder.Contains(GM.ObjectType.chocolate_top + toppingItem.curTopping - 1))
+            if (GM.Inst.BurgerOrder.Contains(GM.ObjectType.chocolate_top + donutItem.curTopping - 1))
             {
                 Points += adder;
                 Debug.Log("Поливка верная");
@@ -162,7 +162,7 @@ public class FinishOrder : MonoBehaviour
             }
 
             Debug.Log("Points: " + Points);
-            if (GM.Inst.BurgerOrder.Contains(GM.ObjectType.cunjut + toppingItem.curGrits - 1))
+            if (GM.Inst.BurgerOrder.Contains(GM.ObjectType.cunjut + donutItem.curGrits - 1))
             {
                 Points += adder;
                 Debug.Log("Посыпка верная");
@@ -184,11 +184,11 @@ public class FinishOrder : MonoBehaviour
 
         Debug.Log("Points: " + Points);
 
-        FloatingText text2 = Instantiate(GM.Inst.floatingCanvasPrefab, Vector3.zero, Quaternion.identity, GM.Inst.floatingSP).GetComponent<FloatingText>();
-        text2.transform.localPosition = Vector3.zero;
-        text2.transform.localRotation = Quaternion.identity;
-        text2.text = Points.ToString();
-        text2.isRed = Points <= 0;
+        FloatingText floatingText = Instantiate(GM.Inst.floatingCanvasPrefab, Vector3.zero, Quaternion.identity, GM.Inst.floatingSP).GetComponent<FloatingText>();
+        floatingText.transform.localPosition = Vector3.zero;
+        floatingText.transform.localRotation = Quaternion.identity;
+        floatingText.text = Points.ToString();
+        floatingText.isRed = Points <= 0;
 
         FindObjectOfType<BotController>().FuckOffClient();
         GM.Inst.CloseOrder("burger");
@@ -209,9 +209,9 @@ public class FinishOrder : MonoBehaviour
         {
             Destroy(drinkItem.gameObject);
         }
-        if (toppingItem)
+        if (donutItem)
         {
-            Destroy(toppingItem.gameObject);
+            Destroy(donutItem.gameObject);
         }
 
         // Resets the donut assembly to its first stage for the next client.
