@@ -172,14 +172,13 @@ public class PlayerController : MonoBehaviour
 								// Only the first IngraCtrl under the hand is destroyed; the tray
 								// itself is kept and reused.
 								Destroy(handPosition.GetComponentInChildren<IngraCtrl>().gameObject);
-								Transform tray1 = trayInHand;
-								tray1.SetParent(GM.Inst.workTableT);
-								tray1.localPosition = Vector3.zero;
-								tray1.localRotation = Quaternion.identity;
+								trayInHand.SetParent(GM.Inst.workTableT);
+								trayInHand.localPosition = Vector3.zero;
+								trayInHand.localRotation = Quaternion.identity;
 								
 								// Tray colliders were turned off when it was picked up and must be
 								// turned back on here or it can no longer be targeted.
-								foreach(Collider iCol in tray1.GetComponentsInChildren<Collider>())
+								foreach(Collider iCol in trayInHand.GetComponentsInChildren<Collider>())
 								{
 									iCol.enabled = true;
 								}
@@ -475,14 +474,7 @@ public class PlayerController : MonoBehaviour
 					// This check covers the long loaf having been placed just above in this frame.
 					if(objectInHand != null)
 					{
-						bool IsIt;
-						IsIt = false;
 						if (objectInHand.IngraType == GM.ObjectType.sauce1 || objectInHand.IngraType == GM.ObjectType.sauce2 || objectInHand.IngraType == GM.ObjectType.sauce3)
-						{
-							IsIt = true;
-						}
-
-						if (IsIt == true)
 						{
 							if (Hit.transform.GetComponent<HotDog>().CheckFreePlace(Hit.transform.GetComponent<HotDog>().ketchup))
 							{
@@ -852,12 +844,11 @@ public class PlayerController : MonoBehaviour
 								isFullHand = false;
 								handPosition.GetComponentInChildren<IngraCtrl>().StartCooking ();
 								handPosition.GetComponentInChildren<IngraCtrl>().isHandable = true;
-								Transform tray1 = trayInHand;
-								tray1.SetParent(GM.Inst.workTableT);
-								tray1.localPosition = Vector3.zero;
-								tray1.localRotation = Quaternion.identity;
+								trayInHand.SetParent(GM.Inst.workTableT);
+								trayInHand.localPosition = Vector3.zero;
+								trayInHand.localRotation = Quaternion.identity;
 								
-								foreach(Collider iCol in tray1.GetComponentsInChildren<Collider>())
+								foreach(Collider iCol in trayInHand.GetComponentsInChildren<Collider>())
 								{
 									iCol.enabled = true;
 								}
@@ -865,7 +856,7 @@ public class PlayerController : MonoBehaviour
 								// The tray goes back to the work table and only its donut is
 								// registered in the stove's cutlet slot, then help moves to stage
 								// 5.
-								Hit.transform.GetComponent<Stove>().SetCutletPlace(tray1.GetComponentInChildren<IngraCtrl>().transform);
+								Hit.transform.GetComponent<Stove>().SetCutletPlace(trayInHand.GetComponentInChildren<IngraCtrl>().transform);
 								objectInHand = null;
 								trayInHand = null;
 								GM.Inst.currentStage = 5;
